@@ -1,3 +1,5 @@
+using UnityEngine;
+
 /// <summary>
 /// BGM管理クラス
 /// </summary>

@@ -9,6 +9,11 @@ public enum CharacterAnimeType
     Atk1,
     Atk2,
     Down,
+    Die,
+    Attack,
+    Damage,
+    Jump,
+    Rise,
 }
 
 /// <summary>

@@ -73,8 +73,8 @@ public class CommonUIManager : SingletonMonoBehaviour<CommonUIManager> {
     {
         BannerAdManager.Instance.Show();
         
-        //選択画面しか開かないようになっているので、以下のように対応
-        if( uiType == UIType.ResultUI && _currentUIType == UIType.SelectUI )
+        //ゲーム画面からリザルトに戻る時だけ、販促UIか広告を挟む
+        if( uiType == UIType.ResultUI && _currentUIType == UIType.GameUI )
         {
             //もし販促UIを表示開始してもいい状態なら
             if( PromotionUtility.CanShowPromotion() )

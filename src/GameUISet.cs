@@ -33,6 +33,7 @@ public class GameUISet : UISet
 		// The coin counter is reset to 0 at the start of every run.
 		_coinLabel.SetValue(0,false);
 		_limitLabel.Init();
+		SingletonMonoBehaviour<StatusUIManager>.Instance.ShowStatusUI();
 
 		SingletonMonoBehaviour<MapManager>.Instance.Init();
 		SingletonMonoBehaviour<CharacterManager>.Instance.Init();

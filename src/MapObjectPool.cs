@@ -85,7 +85,7 @@ public class MapObjectPool : MonoBehaviour {
   /// </param>
   /// <param name="position">生成位置</param>
   /// <param name="isGameCoin">falseの場合リザルトコイン</param>
-  public void CreateCoins( int totalValue, Vector3 position, bool isGameCoin) {
+  public void CreateCoins( int totalValue, Vector3 position, bool isGameCoin = true) {
     int no = 0;
     GameObject gameObject = null;
 

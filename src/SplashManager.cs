@@ -20,6 +20,11 @@ public class SplashManager : SingletonMonoBehaviour<SplashManager> {
         UnityLog.transform.localScale = new Vector3( 1.2f,1.2f,1.2f );
     }
 
+    void Start ()
+    {
+        StartMovingFirstScene();
+    }
+
     public void StartMovingFirstScene()
     {
         if( _isFading )
@@ -34,5 +39,6 @@ public class SplashManager : SingletonMonoBehaviour<SplashManager> {
 
     void MoveFirstScene()
     {
+        SceneManager.Instance.MoveSceneFade( SceneManager.Instance.SceneNoToSceneName( 1 ) );
     }
 }

@@ -1,0 +1,9 @@
+/// <summary>
+/// キャラクターの1ターンの行動
+/// </summary>
+public enum CharacterAction {
+  Idel,
+  Advance,
+  Return,
+  Attack,
+}
