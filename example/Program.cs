@@ -22,6 +22,9 @@ public static class Host
     public static void Start(params string[] args)
     {
         Engine.Reset();
+        // A fresh start of the app: the game's static fields as at launch.
+        foreach (var type in typeof(GameManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters && t.TypeInitializer != null))
+            type.TypeInitializer.Invoke(null, null);
         Done = false;
         Errors.Clear();
         UICamera.fallThrough = null;
