@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 
@@ -17,14 +18,17 @@ public static class Host
     public static bool Done { get; private set; }
     /// <summary>Exceptions thrown by scripts during frames; Unity logs them and goes on, so does the host.</summary>
     public static readonly List<Exception> Errors = new List<Exception>();
+    static Dictionary<FieldInfo, object> launch;
 
     /// <summary>Options: --lang ja|en, --prefs FILE, --seed N, --scene FILE. Loads scene 0 or the file.</summary>
     public static void Start(params string[] args)
     {
         Engine.Reset();
-        // A fresh start of the app: the game's static fields as at launch.
-        foreach (var type in typeof(GameManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters && t.TypeInitializer != null))
-            type.TypeInitializer.Invoke(null, null);
+        // A fresh start of the app: the game's static fields as they were at the first start.
+        launch ??= typeof(GameManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+            .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            .Where(f => !f.IsInitOnly && !f.IsLiteral).ToDictionary(f => f, f => f.GetValue(null));
+        foreach (var (field, value) in launch) field.SetValue(null, value);
         Done = false;
         Errors.Clear();
         UICamera.fallThrough = null;

@@ -4,18 +4,17 @@ using Xunit;
 using P = PromotionUtility;
 using T = PromotionUtility.PromotionType;
 
-public class Promotion : IDisposable
+public class Promotion
 {
     const string UI = "UIRoot/UISets/PromotionUI/", Help = "UIRoot/UISets/HelpUI/CloseButton", Start = "UIRoot/UISets/ResultUI/StartButton";
 
-    // PromotionUtility is static: it outlives Host.Start, so each test sets it as a fresh game would.
+    // A fresh game with the runs still to play before a promotion and the type shown last.
     static string Boot(int limit, T last = T.RequestReview, string lang = "en")
     {
-        P.RewardLimit = limit; P.CurrentPromotionType = last; P.HasReward = false; P.IsRewardUp = false;
-        return Play.Boot("--lang", lang);
+        var prefs = Play.Boot("--lang", lang);
+        P.RewardLimit = limit; P.CurrentPromotionType = last;
+        return prefs;
     }
-
-    public void Dispose() => P.RewardLimit = 4;
 
     // What the game printed (logs, ads, analytics, URLs) while the commands ran.
     static string Out(params string[] lines)
@@ -70,9 +69,9 @@ public class Promotion : IDisposable
         Assert.Contains("OpenURL https://example.com/tile-garden", log);
         Assert.Equal(UIType.ResultUI, Ui);
         Host.Execute("quit");
-        P.RewardLimit = 1; P.CurrentPromotionType = T.Reward;
         Host.Start("--prefs", prefs);
         Host.Execute("wait 3");
+        P.RewardLimit = 1; P.CurrentPromotionType = T.Reward;
         Run(Start);
         look = Host.Look();
         Assert.Contains("label " + UI + "HouseAdUI/Title: Paper Rocket", look);

@@ -8,14 +8,6 @@ public class ResultScreen
     const string R = "click UIRoot/UISets/ResultUI/", Stage = R + "StageSelect/", Hero = R + "CharacterSelect/", Help = "click UIRoot/UISets/HelpUI/CloseButton";
     static string Buy(int n) => Hero + "Center/CharacterSelectParts(Clone)[" + n + "]/BuyButton";
 
-    // Play.Boot as a new launch would find the static promotion state: no promotion before the fourth run.
-    static string Boot(params string[] args)
-    {
-        PromotionUtility.RewardLimit = 4;
-        PromotionUtility.HasReward = false;
-        return Play.Boot(args);
-    }
-
     // Runs the lines, then what the screen shows.
     static string See(params string[] lines)
     {
@@ -33,7 +25,7 @@ public class ResultScreen
     // A fresh save whose first run ended at once, opened again: the result screen with what was added.
     static string Reopened(int coins)
     {
-        var prefs = Boot();
+        var prefs = Play.Boot();
         GameDataManager.Instance.AddHaveCoin(coins);
         See(Help, "wait 1", "quit");
         Host.Start("--prefs", prefs);
@@ -52,7 +44,7 @@ public class ResultScreen
     [Fact]
     public void APlayedRunsCoinsLevelTheHeroUpForTheNextRun()
     {
-        Boot("--seed", "1");
+        Play.Boot("--seed", "1");
         See(Help, "wait 4");
         var look = Clear();
         int coins = GameDataManager.Instance.LoadHaveCoin();
@@ -79,7 +71,7 @@ public class ResultScreen
     [Fact]
     public void StartRunsTheCentredStageAndHeroAndTheSaveKeepsThemEncrypted()
     {
-        var prefs = Boot("--seed", "1");
+        var prefs = Play.Boot("--seed", "1");
         See(Help, "wait 4");
         GameDataManager.Instance.AddHaveCoin(300); // with the run's coins, enough for the Knight
         Clear();
@@ -168,7 +160,7 @@ public class ResultScreen
     [Fact]
     public void TheBestScoreOnlyRisesAndThePowerIsTheCappedTotalSentToTheRanking()
     {
-        Boot("--seed", "1");
+        Play.Boot("--seed", "1");
         See(Help, "wait 4");
         var look = Clear();
         int best = GameDataManager.Instance.LoadHighScore("FatherSoldier");

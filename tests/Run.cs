@@ -12,18 +12,10 @@ public class Run
 
     static string Do(params string[] lines) => string.Concat(lines.Select(Host.Execute));
 
-    // PromotionUtility is static and outlives Host.Start: set it as a fresh launch has it.
-    static void Boot(params string[] args)
-    {
-        PromotionUtility.RewardLimit = 4;
-        PromotionUtility.HasReward = false;
-        Play.Boot(args);
-    }
-
     // A fresh save, changed by save before help closes into the first run, waited to "go".
     static void Begin(Action save, params string[] args)
     {
-        Boot(args);
+        Play.Boot(args);
         save?.Invoke();
         Do("click UIRoot/UISets/HelpUI/CloseButton");
         for (int i = 0; i < 600 && Game.State != GameState.WaitTap; i++) Host.Frames(1);
@@ -48,7 +40,7 @@ public class Run
     [Fact]
     public void TheHeroDropsInWalksFightsAndBeatsTheBossToClearTheFirstStage()
     {
-        Boot("--seed", "2");
+        Play.Boot("--seed", "2");
         Do("click UIRoot/UISets/HelpUI/CloseButton", "wait 0.8");
         Assert.InRange(Chars.Player.transform.position.y, 0.1f, 9.9f);
         while (Limit == 0) Host.Frames(1);
@@ -166,7 +158,7 @@ public class Run
         Assert.Equal((8, 240, 80, false), (e.Lv, e.HP, e.ATK, e.IsPlayer));
     }
 
-    // Damage dealt by one battle of a and t with those abilities ("_" between), as the target's HP drop.
+    // The target's HP drop from battles of a and t holding those abilities ("_" between).
     static int Hit(Character a, Character t, string aKeys, string tKeys, int battles = 1)
     {
         a.Status.AbilityKeyList.Clear();
