@@ -148,6 +148,9 @@ public static class Host
         var text = new StringBuilder("scene " + Application.loadedLevelName + "\n");
         var ui = UnityEngine.Object.FindObjectOfType<CommonUIManager>();
         if (ui != null) text.Append("ui " + ui.CurrentUIType + "\n");
+        // Sprites drawn outside the UI root, such as the splash logo.
+        foreach (var s in Engine.RootObjects().Where(g => g.name != "UIRoot" && g.activeInHierarchy).SelectMany(g => g.GetComponentsInChildren<UISprite>()).Where(s => s.enabled))
+            text.Append("sprite " + PathOf(s.transform) + ": " + s.spriteName + "\n");
         var root = Engine.Find("UIRoot");
         if (root != null)
         {

@@ -13,7 +13,7 @@ public class Start
         Host.Start("--prefs", prefs);
         Assert.Equal("Splash", Application.loadedLevelName);
         Host.Execute("wait 1.5");
-        Assert.Equal("Splash", Application.loadedLevelName);
+        Assert.Contains("sprite Logo: Black", Host.Look());
         Host.Execute("wait 1.5");
         Assert.Equal("Game", Application.loadedLevelName);
         Assert.Equal(UIType.HelpUI, CommonUIManager.Instance.CurrentUIType);
