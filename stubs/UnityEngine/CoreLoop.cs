@@ -61,11 +61,6 @@ namespace UnityEngine
             if (errors.Count > 0) ExceptionDispatchInfo.Capture(errors.Count == 1 ? errors[0] : new AggregateException(errors)).Throw();
         }
 
-        public static void Run(float seconds)
-        {
-            for (int n = (int)Math.Ceiling(seconds * 60 - 1e-6); n > 0; n--) Step();
-        }
-
         // Enabled behaviours on active objects, checked as each is reached.
         static IEnumerable<Behaviour> Running() => behaviours.ToArray().Where(b => b.onEnabled && !b.destroyed);
 
