@@ -56,8 +56,8 @@ public class Character : MapObject {
   public void ChangeModel(string modelPath) {
 
     // Destroys every child, including any model, before loading the new one.
-    foreach (Transform t in transform) {
-      DestroyImmediate(t.gameObject);
+    for (int i = transform.childCount - 1; i >= 0; i--) {
+      DestroyImmediate(transform.GetChild(i).gameObject);
     }
 
     if (_model != null) DestroyImmediate(_model);

@@ -42,8 +42,8 @@ public class CoinLabelTip : MonoBehaviour
 	{
 		this.transform.localScale = Vector3.one;
 		// Resetting the digit to the same character does nothing, so the tween in progress keeps
-		// running.
-		if (_label.text == numChar.ToString ()) {
+		// running; a digit still being deleted is shown again.
+		if (_label.text == numChar.ToString () && !_deleteTween.enabled) {
 			return;
 		}
 		_isDown = isDown;

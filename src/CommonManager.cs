@@ -15,7 +15,7 @@ public class CommonManager : SingletonMonoBehaviour<CommonManager> {
         // This is a second guard. Only the object the singleton lookup returns stays alive.
         if( this != Instance )
         {
-            Destroy( this );
+            Destroy( gameObject );
             return;
         }
         //ゲーム開始時が画面がつかないことがあるのでそれを防ぐため

@@ -15,7 +15,7 @@ public class DamageLabel : MonoBehaviour
 				DestroyImmediate(_labelTipList[i].gameObject);
 			}else{
 			// Indices start at 0 for the first digit kept, so the leftmost digit bounces highest.
-			_labelTipList [i].Init (damageText[i-numMargin] , i);
+			_labelTipList [i].Init (damageText[i-numMargin] , i-numMargin);
 			}
 		}
 

@@ -17,16 +17,16 @@ public class DecorationPool : MonoBehaviour {
     _decorationNameDict[stageKey] = new List<string>();
 
     foreach (GameObject decoration in decorations) {
-      _decorationNameDict[stageKey].Add(decoration.name);
-      // Pools are keyed by prefab name alone, so same-named decorations in different stages share
-      // one list, and a later stage replaces an earlier one's list.
-      _pool[decoration.name] = new List<GameObject>();
+      _decorationNameDict[stageKey].Add(stageKey + "/" + decoration.name);
+      // Pools are keyed by stage folder and prefab name, so same-named decorations in different
+      // stages keep their own lists.
+      _pool[stageKey + "/" + decoration.name] = new List<GameObject>();
 
       // One instance per prefab is made up front and pooled 0.15 s later, which leaves it active
       // for those frames.
       GameObject newDecoration = Instantiate(decoration);
       newDecoration.transform.position = Vector3.zero;
-      newDecoration.name = decoration.name;
+      newDecoration.name = stageKey + "/" + decoration.name;
       
       StartCoroutine(this.DelayMethod(0.15f, () => {
         Relase(newDecoration);
@@ -45,7 +45,7 @@ public class DecorationPool : MonoBehaviour {
       result = _pool[randomKey][0];
       _pool[randomKey].Remove(result);
     } else {
-      string path = "Prefabs/Decoration/" + currentStageKey + "/" + randomKey;
+      string path = "Prefabs/Decoration/" + randomKey;
       result = Instantiate(Resources.Load<GameObject>(path));
       result.name = randomKey;
       

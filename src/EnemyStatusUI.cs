@@ -66,10 +66,11 @@ public class EnemyStatusUI : StatusUI
 		int limitvalue = int.Parse(_limitLabel.text);
 		if (limitvalue != _enemy.ActionLimit)
 		{
-			// Scale shrinks by 0.2 per remaining action; e.g. limit 2 tweens from 0.6 to 1.0,
-			// limit 0 from 1.0 to 1.4.
-			var from = 1.0f - 0.2f * _enemy.ActionLimit;
-			var to = 1.4f - 0.2f * _enemy.ActionLimit;
+			// Scale shrinks by 0.2 per remaining action up to four; e.g. limit 2 tweens from 0.6 to
+			// 1.0, limit 0 from 1.0 to 1.4, and a limit of 4 or more from 0.2 to 0.6.
+			var scaleLimit = Mathf.Min(_enemy.ActionLimit, 4);
+			var from = 1.0f - 0.2f * scaleLimit;
+			var to = 1.4f - 0.2f * scaleLimit;
 			_onceTween.from = new Vector3(from, from, from);
 			_onceTween.to = new Vector3(to, to, to);
 			transform.localScale = _onceTween.from;

@@ -162,7 +162,7 @@ public class GameBalanceCalculator : MonoBehaviour
 		// 計算用プレイ数加算
         _currentPlayCount++;
 
-        // Recursion continues until a boss win, so a boss the player can never beat will recurse
+        // Plays repeat until a boss win, so a boss the player can never beat repeats them
         // without end.
         if (bossKillCoin != 0)
         {
@@ -314,9 +314,22 @@ public class GameBalanceCalculator : MonoBehaviour
 
     }
 
-    // 遷移を促す関数を作りたかったので、とりあえずインスタンスを挟むだけ
+    Action _nextAction;
+    bool _isPlaying;
+
+    // The next action runs from this loop once the current one returns, so long searches don't
+    // nest a call for each play.
     void PlayNextAction(Action nextAction)
     {
-        nextAction();
+        _nextAction = nextAction;
+        if (_isPlaying) return;
+        _isPlaying = true;
+        while (_nextAction != null)
+        {
+            var action = _nextAction;
+            _nextAction = null;
+            action();
+        }
+        _isPlaying = false;
     }
 }

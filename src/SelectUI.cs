@@ -28,8 +28,8 @@ public class SelectUI<PartsClass> : MonoBehaviour where PartsClass : SelectParts
 		_uiCenterOnChild = _center.GetComponent<UICenterOnChild> ();
 		// Children placed in the editor are destroyed immediately, before CreateUI adds new ones,
 		// so they never show up in the grid or its indices.
-		foreach(Transform tf in _center.transform  ) {
-			DestroyImmediate (tf.gameObject) ;
+		for(int i = _center.transform.childCount - 1; i >= 0; i--) {
+			DestroyImmediate (_center.transform.GetChild (i).gameObject) ;
         }
     }
 

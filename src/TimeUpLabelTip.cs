@@ -9,6 +9,8 @@ public class TimeUpLabelTip : MonoBehaviour
     /// </summary>
     public void Play(float duration, float delay)
     {
+        // A drop still under way is cut short, so its hide doesn't end the new one.
+        StopAllCoroutines();
         gameObject.SetActive(true);
         // TweenPosition is looked up lazily because the object may be inactive until this first
         // Play.

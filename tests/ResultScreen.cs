@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -23,12 +24,12 @@ public class ResultScreen
     }
 
     // A fresh save whose first run ended at once, opened again: the result screen with what was added.
-    static string Reopened(int coins)
+    static string Reopened(int coins, params string[] args)
     {
-        var prefs = Play.Boot();
+        var prefs = Play.Boot(args);
         GameDataManager.Instance.AddHaveCoin(coins);
         See(Help, "wait 1", "quit");
-        Host.Start("--prefs", prefs);
+        Host.Start(args.Concat(new[] { "--prefs", prefs }).ToArray());
         return See("wait 3");
     }
 
@@ -95,6 +96,19 @@ public class ResultScreen
         Assert.Contains("ResultUI/CoinLabel: " + coins + "\n", look);
         Assert.Contains("StageSelectParts(Clone)[1]/NameLabel: VS CloneGeneral\n", look);
         Assert.Contains("CharacterSelectParts(Clone)[1]/LvLabel: 5\n", look);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void PartsPlacedInAPickerBeforeItsStartAreAllCleared()
+    {
+        var scene = Path.Combine(Directory.CreateTempSubdirectory().FullName, "Game.json");
+        var center = "{\"name\":\"Center\",\"components\":[{\"type\":\"UIGrid\",\"cellWidth\":640},{\"type\":\"UICenterOnChild\"}]";
+        var json = File.ReadAllText(Path.Combine(Engine.ScenesPath, "Game.json"));
+        File.WriteAllText(scene, json.Replace(center + "}", center + ",\"children\":[{\"name\":\"A\"},{\"name\":\"B\"}]}"));
+        Reopened(0, "--scene", scene);
+        Assert.Equal(3, Engine.Find("UIRoot/UISets/ResultUI/StageSelect/Center").transform.childCount);
+        Assert.Equal(3, Engine.Find("UIRoot/UISets/ResultUI/CharacterSelect/Center").transform.childCount);
         Assert.Empty(Host.Errors);
     }
 

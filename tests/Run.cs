@@ -177,6 +177,9 @@ public class Run
         Begin(null, "--seed", "5");
         Do("swipe right", "wait 1");
         Character p = Chars.Player, e = Chars.EnemyList[0];
+        e.GetComponent<EnemyActionSelecter>().Init("EnvyPrince"); // ten actions: the badge stays small, not flipped
+        Host.Frames(1);
+        Assert.All(UnityEngine.Object.FindObjectsOfType<EnemyStatusUI>(), ui => Assert.InRange(ui.transform.localScale.x, 0.19f, 1.4f));
         e.Status.Init("X", new BasicData.Detail { List = new() { "X", "1000", "False" } }, false);
         Assert.Equal(15, Hit(p, e, "", ""));
         Assert.Equal(30, Hit(p, e, "DamageUp", ""));

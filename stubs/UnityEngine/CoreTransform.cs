@@ -17,8 +17,11 @@ namespace UnityEngine
         public Transform parent { get => _parent; set => SetParent(value); }
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        // Over a copy, so children may be moved or destroyed on the way.
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
+        // Live and by index, as in Unity: a child destroyed on the way shifts the next one into its place.
+        public IEnumerator GetEnumerator()
+        {
+            for (int i = 0; i < childCount; i++) yield return GetChild(i);
+        }
 
         public Vector3 position
         {
