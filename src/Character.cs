@@ -63,7 +63,7 @@ public class Character : MapObject {
     if (_model != null) DestroyImmediate(_model);
 
     // プレハブ読み込み
-    _model = (GameObject) Instantiate(Resources.Load<GameObject>(modelPath));
+    _model = Instantiate(Resources.Load<GameObject>(modelPath));
     _model.transform.SetParent(this.transform);
     _model.transform.localRotation = Quaternion.identity;
     _model.transform.localPosition = Vector3.zero;

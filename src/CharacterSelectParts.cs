@@ -219,7 +219,7 @@ public class CharacterSelectParts : SelectParts
 			_lvLabel.GetComponent<TweenScale>().PlayForward();
 			// A copy of the level label is thrown up under physics and removed after half a second
 			// as a visual flourish.
-			GameObject flyingLvLable = GameObject.Instantiate(_lvLabel.gameObject) as GameObject;
+			GameObject flyingLvLable = GameObject.Instantiate(_lvLabel.gameObject);
 			flyingLvLable.transform.SetParent(_lvLabel.transform.parent);
 			flyingLvLable.transform.position = _lvLabel.transform.position;
 			Rigidbody2D rigidbody = flyingLvLable.AddComponent<Rigidbody2D>();

@@ -64,7 +64,7 @@ public class EntryAction : MonoBehaviour {
     StartCoroutine(this.DelayMethod(_fallTween.delay + _fallTween.duration, () => {
       SingletonMonoBehaviour<SEManager>.Instance.PlaySE("SE_Landing");
 
-      GameObject effect = (GameObject) Instantiate(Resources.Load<GameObject>("Prefabs/Effect/SmokeEffect"));
+      GameObject effect = Instantiate(Resources.Load<GameObject>("Prefabs/Effect/SmokeEffect"));
       effect.transform.position = transform.position;
       Destroy(effect, 2.0f);           
       SingletonMonoBehaviour<CameraController>.Instance.Shake(0.3f, new Vector2(0.01f, 0.2f));      

@@ -78,7 +78,7 @@ public class HelpUISet : UISet
 	{
 		// These methods throw if nothing is centered or the page name is not an integer.
 		int no = int.Parse(_uiCenterOnChild.centeredObject.name);
-		if(no < (int)_helpList.Count - 1 )
+		if(no < _helpList.Count - 1 )
 			_uiCenterOnChild.CenterOn(_helpList[no + 1].transform);
     }
 

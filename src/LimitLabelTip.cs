@@ -52,7 +52,7 @@ public class LimitLabelTip : MonoBehaviour
 	}
 
 	private GameObject CreateAnimationLabel(){
-		var animationLabel = GameObject.Instantiate (this.gameObject) as GameObject;
+		var animationLabel = GameObject.Instantiate (this.gameObject);
 		// The copy is drawn one depth below the original and has its script removed so it can't
 		// make copies of itself.
 		animationLabel.GetComponent<UILabel> ().depth -= 1;

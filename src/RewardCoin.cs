@@ -21,7 +21,7 @@ public class RewardCoin : Coin {
     gameObject.SetLayer( 12, true );
     gameObject.GetComponent<Collider>().enabled = false;
 
-    var initialPosition = (Vector2)new Vector3( 0, 0 );
+    var initialPosition = new Vector2( 0, 0 );
     initialPosition.x = Random.Range( -2f, 2f );
     initialPosition.y = -6;
 

@@ -66,7 +66,7 @@ public class SelectUI<PartsClass> : MonoBehaviour where PartsClass : SelectParts
 			var initializer = obj.GetComponent<PartsClass>();
 			// The loop index becomes the part's No, which the arrow and Move methods use to index
 			// _partsList.
-			initializer.Init((int)i,dataList[i]);
+			initializer.Init(i,dataList[i]);
 			_partsList.Add(obj);
 		}
 		// The grid is enabled and repositioned after all parts exist, so it lays them out in a
@@ -117,7 +117,7 @@ public class SelectUI<PartsClass> : MonoBehaviour where PartsClass : SelectParts
 		// These methods assume something is already centered; before the first centering,
 		// centeredObject can be null.
 		int no = _uiCenterOnChild.centeredObject.GetComponent<PartsClass>().No;
-		if(no < (int)_partsList.Count - 1 ){
+		if(no < _partsList.Count - 1 ){
 			_uiCenterOnChild.CenterOn(_partsList[no + 1].transform);
         }
     }

@@ -30,7 +30,7 @@ public class StaticDataManager : SingletonMonoBehaviour< StaticDataManager > {
 
         // Every StaticDataType value needs an asset at Data/<enum name>. A missing asset is stored
         // as null here, and the first-row reads below throw on it.
-        foreach( StaticDataType type in (StaticDataType[])System.Enum.GetValues( typeof( StaticDataType) ) )
+        foreach( StaticDataType type in System.Enum.GetValues( typeof( StaticDataType) ) )
         {
             _dataDict[ type ] = Resources.Load( "Data/" + type.ToString() ) as BasicData;
         }
@@ -69,7 +69,7 @@ public class StaticDataManager : SingletonMonoBehaviour< StaticDataManager > {
 
     public string GetNextStageKey( string currentStageKey )
     {
-        System.String nextStageKey = string.Empty;
+        string nextStageKey = string.Empty;
         BasicData basicData = _dataDict[ StaticDataType.StageData ];
 
         // The last stage is never matched, so it returns an empty string, the same as for an

@@ -53,7 +53,7 @@ public class StatusUI : MonoBehaviour
 
 		// The damage number is parented next to this badge, not under it, so it is unaffected by
 		// the shrink on death.
-		var damageLabelObject = Instantiate(Resources.Load("Prefabs/UI/DamageLabel") as GameObject) as GameObject;
+		var damageLabelObject = Instantiate(Resources.Load("Prefabs/UI/DamageLabel") as GameObject);
 		damageLabelObject.transform.SetParent(transform.parent, false);
 		damageLabelObject.transform.position = this.transform.position;
 		damageLabelObject.GetComponent<DamageLabel>().Init(damage);

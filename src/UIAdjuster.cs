@@ -16,6 +16,6 @@ public class UIAdjuster : MonoBehaviour
 	
 	protected virtual void AdjustUI(){
 		// This also runs in the editor through ExecuteInEditMode and OnValidate.
-		_currentAspectRate = (float)Screen.width / (float)Screen.height;
+		_currentAspectRate = (float)Screen.width / Screen.height;
 	}
 }
