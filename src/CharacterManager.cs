@@ -161,10 +161,8 @@ public class CharacterManager : SingletonMonoBehaviour<CharacterManager> {
 	/// </summary>
 	private void PlayMove() {
 		//移動を行ったかどうかのフラグ
-		bool isMoved = false;
-
 		//まずはプレイヤーが移動するなら移動を実行
-		isMoved = _player.MoveIfNeeded();
+		bool isMoved = _player.MoveIfNeeded();
 
 		//次に敵が移動するなら移動を実行
 		foreach(Enemy enemy in _enemyList) {

@@ -30,12 +30,7 @@ public class DevelopmentManager : SingletonMonoBehaviour<DevelopmentManager>
     /// </summary>
     public void OpenAllApp()
     {
-        // The home page value is overwritten at once, so this method always opens the Android
-        // developer page.
-        string allAppUrl = HOME_PAGE_URL;
-        allAppUrl = ALL_APP_URL_ANDROID;
-
-        Application.OpenURL( allAppUrl );
+        Application.OpenURL( ALL_APP_URL_ANDROID );
     }
 
     /// <summary>

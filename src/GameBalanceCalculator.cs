@@ -188,7 +188,7 @@ public class GameBalanceCalculator : MonoBehaviour
         _totalResult.ZakoLv2 = (int)Math.Min(_currentBossLv * ZAKO2_LV_RATE, _currentBossLv - 1);
         _totalResult.InitialPlayerLv = _initialPlayerLv;
         _totalResult.EndPlayerLv = _currentPlayerLv;
-        _totalResult.GoalPlayCount = GOAL_PLAY_COUNT_LIST[_stageNo - 1];
+        _totalResult.GoalPlayCount = goalPlayCount;
         _totalResult.PlayCount = _currentPlayCount;
         _totalResult.HasMoney = _hasMoney;
 

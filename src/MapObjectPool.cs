@@ -87,7 +87,6 @@ public class MapObjectPool : MonoBehaviour {
   /// <param name="isGameCoin">falseの場合リザルトコイン</param>
   public void CreateCoins( int totalValue, Vector3 position, bool isGameCoin = true) {
     int no = 0;
-    GameObject gameObject = null;
 
     // 1枚の価値
     var value = 0;
@@ -98,7 +97,7 @@ public class MapObjectPool : MonoBehaviour {
       // Coin100, Coin10, Coin1 ... と生成する価値を下げていく
       value = (int)Mathf.Pow( 10, valueStr.Length - 1 );
       totalValue -= value;
-      gameObject = CreateCoin( value, no, position, isGameCoin );
+      CreateCoin( value, no, position, isGameCoin );
 
       no ++;
     }

@@ -44,9 +44,7 @@ public class MovieAdManager : SingletonMonoBehaviour<MovieAdManager>
 
 	public bool CanPlay()
 	{
-		bool canPlay = true;
-		
-		canPlay = _movieRewardUtility.isPreparedMovieReward();
+		bool canPlay = _movieRewardUtility.isPreparedMovieReward();
 		// A false result also starts initialization, so a later call may return true.
 		if (!canPlay) {
 			_movieRewardUtility.initializeMovieReward();

@@ -19,7 +19,7 @@ public class Player : Character {
 
     ChangeModel( "Prefabs/Character/Player/" + key );
 
-    _status.Init( SingletonMonoBehaviour<GameDataManager>.Instance.LoadSelectedPlayerKey(), detail, true );
+    _status.Init( key, detail, true );
 
     // Init can run more than once on the same object, so EntryAction is added only the first time.
     if( _entryAction == null ){

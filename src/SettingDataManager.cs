@@ -60,8 +60,7 @@ public class SettingDataManager : SingletonMonoBehaviour<SettingDataManager>{
     {
         // It defaults to true, so a device with no saved flag counts as a first game until
         // FinishFirstGame runs.
-        bool ret = Encryption.LoadBool( IS_FIRST_GAME_KEY , true );
-        return ret;
+        return Encryption.LoadBool( IS_FIRST_GAME_KEY , true );
     }
 
     /// <summary>
