@@ -89,22 +89,22 @@ public class CoinLabelTip : MonoBehaviour
 		_fadeOutTween.PlayForward ();
 	}
 	void Update(){
-		Color _FadeInEndColor = Color.white;
+		Color fadeInEndColor = Color.white;
 		if (_updateTween.enabled) {
 			float tweenRange = _updateTween.to.x - _updateTween.from.x;
 			float diffValue = _updateTween.to.x - this.transform.localScale.x;
 			// The rate goes from 1 at the tween's start scale to 0 at its target, e.g. from 1 to
 			// 1.4 at scale 1.2 it gives 0.5, a half blend.
 			float colorRate = diffValue / tweenRange;
-			Color _destnationColor=new Color (1f, 0.78f, 0.157f);
+			Color destinationColor=new Color (1f, 0.78f, 0.157f);
 			if(_isDown){
-				_destnationColor=new Color (0.157f, 0.78f, 1f);
+				destinationColor=new Color (0.157f, 0.78f, 1f);
 			}
-			_FadeInEndColor = Color.white * colorRate + _destnationColor * (1-colorRate);//粒「1」が大きくなって戻る時に色を補色に変えて戻る(減る場合は青色に)
+			fadeInEndColor = Color.white * colorRate + destinationColor * (1-colorRate);//粒「1」が大きくなって戻る時に色を補色に変えて戻る(減る場合は青色に)
 		}
 		// This runs every frame and overrides the colour set in SetValue, white unless the update
 		// tween is running.
-		_label.color = _FadeInEndColor;
+		_label.color = fadeInEndColor;
 
 	}
 }

@@ -84,9 +84,9 @@ public class Enemy : Character {
     if (SingletonMonoBehaviour<CharacterManager>.Instance.Player.Status.AbilityKeyList.Contains("FewActionCoinUp")) {
       // The factor is 30 / (actions + 30) × 2: twice the coins at 0 actions, the same at 30, fewer
       // after that.
-      float temp = 30 / (float) (SingletonMonoBehaviour<CharacterManager>.Instance.Player.ActionCount + 30);
+      float fewActionRate = 30 / (float) (SingletonMonoBehaviour<CharacterManager>.Instance.Player.ActionCount + 30);
 
-      _coinValue = (int) (_coinValue * temp * 2f);
+      _coinValue = (int) (_coinValue * fewActionRate * 2f);
     }
     
     if (SingletonMonoBehaviour<CharacterManager>.Instance.Player.Status.AbilityKeyList.Contains("ManyHPCoinUp")) {

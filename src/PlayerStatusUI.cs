@@ -29,15 +29,15 @@ public class PlayerStatusUI : StatusUI
 			return;
 		}
 
-		var _hp = _character.Status.HP;
+		var hp = _character.Status.HP;
 		if (_isCountUp)
 		{
 			// Clamped to the real HP so the count stops exactly there and clears _isCountUp.
 			_countUpHP = Mathf.Min(_character.Status.HP, _countUpHP += _countUpValue * Time.deltaTime);
 			_isCountUp = _countUpHP != _character.Status.HP;
-			_hp = (int)_countUpHP;
+			hp = (int)_countUpHP;
 		}
-		_hpLabel.text = _hp.ToString();
+		_hpLabel.text = hp.ToString();
 
 		AdjustPostion(_character.transform.position);
 		transform.addLocalPositionX(-8);

@@ -94,13 +94,13 @@ public class UIButtonAssistant : MonoBehaviour
 			// Pressing shrinks the button to 90% of the scale it had at Awake.
 			this.transform.localScale = _initialScale * 0.9f;
 		} else {
-			var deltaTime=0.4f;
+			var duration=0.4f;
 			// Each release adds its own tween and destroys it when it finishes, so releasing again
 			// quickly stacks tweens on the same transform.
 			TweenScale tween=this.gameObject.AddComponent<TweenScale>();
 			tween.from=this.transform.localScale;
 			tween.to=_initialScale;
-			tween.duration=deltaTime;
+			tween.duration=duration;
 			tween.ResetToBeginning ();
 			tween.PlayForward ();
 			float overWatchAmplitude = 1.25f;//ボタンの滑らかアニメに使うAnimationCurveの波の最大値
